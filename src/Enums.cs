@@ -1,0 +1,2 @@
+public enum CallBackStatus { SUCCEED, FAILURE }
+public enum GiftBagType { Golds, Diamonds, Other }
