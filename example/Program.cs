@@ -69,13 +69,13 @@ public static class Program
 
     static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 
-    /// <summary>The texts that show, the buttons, and the 3D objects with colliders each camera sees.</summary>
+    /// <summary>The texts and buttons that show, and the 3D objects with colliders each camera sees.</summary>
     static void PrintScreen()
     {
         GameObject[] active = Engine.Objects.Where(g => g.activeInHierarchy).ToArray();
         var texts = active.Select(g => g.GetComponent<Text>()).Where(t => t != null && t.color.a > 0 && Scene.OnScreen(Depth(t.transform.position)));
         Console.WriteLine("  texts: " + string.Join(", ", texts.Select(t => $"{t.name} \"{t.text}\"")));
-        var buttons = active.Where(g => g.GetComponent<Button>() != null && Scene.OnScreen(Depth(g.transform.position)));
+        var buttons = active.Where(g => g.GetComponent<Button>() != null && g.GetComponent<Graphic>().color.a > 0 && Scene.OnScreen(Depth(g.transform.position)));
         Console.WriteLine("  buttons: " + string.Join(", ", buttons.Select(g => $"{g.name} {(Vector2)g.transform.position}")));
         foreach (Camera camera in Scene.Cameras())
         {
