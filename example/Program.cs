@@ -69,7 +69,7 @@ public static class Program
 
     static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 
-    /// <summary>The texts and buttons that show, and the 3D objects with colliders each camera sees.</summary>
+    /// <summary>The texts and buttons that show, the light, and the 3D objects with colliders each camera sees.</summary>
     static void PrintScreen()
     {
         GameObject[] active = Engine.Objects.Where(g => g.activeInHierarchy).ToArray();
@@ -77,6 +77,7 @@ public static class Program
         Console.WriteLine("  texts: " + string.Join(", ", texts.Select(t => $"{t.name} \"{t.text}\"")));
         var buttons = active.Where(g => g.GetComponent<Button>() != null && g.GetComponent<Graphic>().color.a > 0 && Scene.OnScreen(Depth(g.transform.position)));
         Console.WriteLine("  buttons: " + string.Join(", ", buttons.Select(g => $"{g.name} {(Vector2)g.transform.position}")));
+        Console.WriteLine("  light: " + RenderSettings.ambientLight);
         foreach (Camera camera in Scene.Cameras())
         {
             var seen = active.Where(g => g.GetComponent<BoxCollider>() != null)

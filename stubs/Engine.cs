@@ -111,7 +111,7 @@ namespace UnityEngine
                     part.destroyed = true;
                     objects.Remove(part);
                 }
-                g.transform.SetParentKeepLocal(null);
+                g.transform.parent?.children.Remove(g.transform);
             }
             else if (obj is Component c)
             {

@@ -48,20 +48,26 @@ static class Play
     /// <summary>Jumps near the end of each platform until the score is reached.</summary>
     public static void ScoreTo(GameEventsManager events, int score)
     {
-        GameControls controls = events.gameControls;
         for (int frame = 0; events.scoreHandler.Score < score && frame < 60 * 60; frame++)
         {
-            PlatformAI platform = controls.currentPlatform;
-            if (controls.Ball_Ground && controls.Sphere.position.z >= platform.transform.position.z + platform.BoundZ / 2 - 0.6f)
-            {
-                Engine.Key(KeyCode.Space);
-            }
-            else
-            {
-                Engine.Frame();
-            }
+            Step(events);
         }
         Assert.Equal(score, events.scoreHandler.Score);
+    }
+
+    /// <summary>A jump when the ball nears the end of its platform, else a frame.</summary>
+    public static void Step(GameEventsManager events)
+    {
+        GameControls controls = events.gameControls;
+        PlatformAI platform = controls.currentPlatform;
+        if (controls.Ball_Ground && controls.Sphere.position.z >= platform.transform.position.z + platform.BoundZ / 2 - 0.6f)
+        {
+            Engine.Key(KeyCode.Space);
+        }
+        else
+        {
+            Engine.Frame();
+        }
     }
 
     /// <summary>Stops jumping and waits for the retry screen.</summary>
