@@ -89,7 +89,7 @@ public static class Scene
         controls.soundManager = sounds;
 
         //Shop: a row with one item, laid out again by GameShop, seen by its own camera
-        var shop = Make<GameShop>("Shop", null, new Vector3(100, 0, 0));
+        var shop = Make<GameShop>("GameShop", null, new Vector3(100, 0, 0));
         var row = Make<SpriteRenderer>("Row", shop.transform, new Vector3(100, 0, 0));
         var item = Make<ShopItem>("ShopItem", row.transform, new Vector3(99.9f, -1, -1));
         item.ballRenderer = item.gameObject.AddComponent<MeshRenderer>();
@@ -153,9 +153,9 @@ public static class Scene
 
         var shopMenu = Panel("ShopMenu", ui, 1);
         Button("ShopClose", shopMenu.transform, 640, 1180, events.ShopMenuDeactivate);
-        var gold = Label("GoldText", shopMenu.transform, 360, 1060, "NOT ENOUGH POINTS");
+        var gold = Label("GoldText", shopMenu.transform, 360, 980, "NOT ENOUGH POINTS");
         gold.color = new Color(1, 1, 1, 0);
-        var shopView = Label("ShopTitle", ui, 360, 1180, "BALLS").gameObject.AddComponent<SpawnFromAboveEffect>();
+        var shopView = Label("ShopTitle", ui, 360, 1080, "BALLS").gameObject.AddComponent<SpawnFromAboveEffect>();
         shopView.maxValue = 300;
         shopView.OutIn = true;
 
