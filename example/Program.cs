@@ -69,22 +69,29 @@ public static class Program
 
     static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 
-    /// <summary>The texts and buttons that show, the light, and the 3D objects with colliders each camera sees.</summary>
+    /// <summary>The texts, buttons and sliders that show, the light, and the 3D objects with colliders each camera sees.</summary>
     static void PrintScreen()
     {
         GameObject[] active = Engine.Objects.Where(g => g.activeInHierarchy).ToArray();
         var texts = active.Select(g => g.GetComponent<Text>()).Where(t => t != null && t.color.a > 0 && Scene.OnScreen(Depth(t.transform.position)));
         Console.WriteLine("  texts: " + string.Join(", ", texts.Select(t => $"{t.name} \"{t.text}\"")));
-        var buttons = active.Where(g => g.GetComponent<Button>() != null && g.GetComponent<Graphic>().color.a > 0 && Scene.OnScreen(Depth(g.transform.position)));
-        Console.WriteLine("  buttons: " + string.Join(", ", buttons.Select(g => $"{g.name} {(Vector2)g.transform.position}")));
+        var buttons = active.Where(g => (g.GetComponent<Button>() != null || g.GetComponent<Slider>() != null) && g.GetComponent<Graphic>().color.a > 0 && Scene.OnScreen(Depth(g.transform.position)));
+        Console.WriteLine("  buttons: " + string.Join(", ", buttons.Select(g => $"{g.name}{Value(g)} {(Vector2)g.transform.position}")));
         Console.WriteLine("  light: " + RenderSettings.ambientLight);
         foreach (Camera camera in Scene.Cameras())
         {
             var seen = active.Where(g => g.GetComponent<BoxCollider>() != null)
                              .Select(g => (g, p: camera.WorldToScreenPoint(g.transform.position))).Where(s => Scene.OnScreen(s.p))
                              .Select(s => s.g.name + Label(s.g) + " " + (Vector2)s.p);
-            Console.WriteLine($"  {camera.name} sees: " + string.Join(", ", seen));
+            Console.WriteLine($"  {camera.name} (viewport x {camera.rect.x:0.##}) sees: " + string.Join(", ", seen));
         }
+    }
+
+    /// <summary>A slider's value.</summary>
+    static string Value(GameObject g)
+    {
+        Slider slider = g.GetComponent<Slider>();
+        return slider == null ? "" : $" {slider.value:0.##}";
     }
 
     static Vector3 Depth(Vector3 uiPosition) => new Vector3(uiPosition.x, uiPosition.y, 1);
