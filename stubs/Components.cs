@@ -160,7 +160,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public float distance;
-        public Transform transform => collider.transform;
     }
 
     public static class Physics
