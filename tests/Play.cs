@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -37,6 +38,9 @@ static class Play
     }
 
     public static void Tap(string name) => Engine.Tap(Scene.PointOf(Scene.Find(name)));
+
+    /// <summary>The shop item that sells the ball with that id.</summary>
+    public static ShopItem Item(int id) => Engine.Objects.Select(g => g.GetComponent<ShopItem>()).Single(i => i != null && i.itemId == id);
 
     /// <summary>Starts a round with a tap off the buttons and waits until the player is level.</summary>
     public static void StartRound()

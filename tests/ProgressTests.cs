@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -10,7 +9,7 @@ public class ProgressTests
         GameEventsManager events = Play.Load(() => PlayerPrefs.SetInt("SpecialScore", 20));
         Play.Tap("Shop");
         Engine.Run(1);
-        ShopItem item = Engine.Objects.Select(g => g.GetComponent<ShopItem>()).Single(i => i != null && i.itemId == 1);
+        ShopItem item = Play.Item(1);
         Engine.Tap(Scene.PointOf(item.gameObject));
         Play.Tap("ShopClose");
         Engine.Run(1);
@@ -23,7 +22,7 @@ public class ProgressTests
         events = Object.FindObjectOfType<GameEventsManager>();
         ScoreHandler score = events.scoreHandler;
         Assert.Equal((3, 15, 1, "0,1,", 1), (score.HighScore, score.SpecialScore, score.GamesPlayed, score.Balls_Unlocked, score.CurrentUsingBallID));
-        item = Engine.Objects.Select(g => g.GetComponent<ShopItem>()).Single(i => i != null && i.itemId == 1);
+        item = Play.Item(1);
         Assert.True(item.AlreadyBought);
         Assert.Same(item.ballRenderer.material.mainTexture, events.sphereTransform.GetComponent<MeshRenderer>().material.mainTexture);
         Assert.Equal("HIGH SCORE: 3", events.menu_HighScorePoints.text);

@@ -4,8 +4,6 @@ using Xunit;
 
 public class ShopTests
 {
-    static ShopItem Item(int id) => Engine.Objects.Select(g => g.GetComponent<ShopItem>()).Single(i => i != null && i.itemId == id);
-
     static Texture Ball(GameEventsManager events) => events.sphereTransform.GetComponent<MeshRenderer>().material.mainTexture;
 
     [Fact]
@@ -19,7 +17,7 @@ public class ShopTests
         Assert.True(events.shopBall.activeSelf);
 
         // Two columns, a texture and a price each; ball 0 is owned.
-        ShopItem[] items = Enumerable.Range(0, 10).Select(Item).ToArray();
+        ShopItem[] items = Enumerable.Range(0, 10).Select(Play.Item).ToArray();
         Assert.Equal(2, items.Select(i => i.transform.position.x).Distinct().Count());
         Assert.Equal(events.gameShop.shopManager.ballTextures, items.Select(i => i.ballRenderer.material.mainTexture));
         Assert.Equal(new[] { "5", "10", "15" }, items.Skip(1).Take(3).Select(i => i.priceTextMesh.text));
@@ -67,6 +65,6 @@ public class ShopTests
         ShopManager shop = Object.FindObjectOfType<ShopManager>();
         Assert.Contains("Error: Ball Prices and Ball Textures Size does not match!", log);
         Assert.Equal(Enumerable.Repeat(100, 10), shop.ballPrice);
-        Assert.Equal("100", Item(9).priceTextMesh.text);
+        Assert.Equal("100", Play.Item(9).priceTextMesh.text);
     }
 }
