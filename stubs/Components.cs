@@ -168,7 +168,7 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             hitInfo = default;
-            foreach (BoxCollider box in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<BoxCollider>()).Where(c => c.enabled))
+            foreach (BoxCollider box in Engine.Boxes())
             {
                 float? distance = box.Hit(ray);
                 if (distance != null && (hitInfo.collider == null || distance < hitInfo.distance))

@@ -85,7 +85,7 @@ namespace UnityEngine
         /// <summary>A trigger box that starts to overlap another box tells the behaviours of both.</summary>
         static void Triggers()
         {
-            List<BoxCollider> boxes = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<BoxCollider>()).Where(c => c.enabled).ToList();
+            List<BoxCollider> boxes = Boxes().ToList();
             var now = new HashSet<(BoxCollider, BoxCollider)>();
             for (int i = 0; i < boxes.Count; i++)
             {
@@ -100,6 +100,12 @@ namespace UnityEngine
                 }
             }
             touching = now;
+        }
+
+        /// <summary>The enabled boxes on active objects.</summary>
+        internal static IEnumerable<BoxCollider> Boxes()
+        {
+            return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<BoxCollider>()).Where(c => c.enabled);
         }
 
         static void Remove(Object obj)
