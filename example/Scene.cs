@@ -32,6 +32,7 @@ public static class Scene
 
         var outline = new Material { name = "PlatformOutline" };
         lights.soundManager = sounds;
+        lights.gameEventsManager = events;
         lights.platformMaterial = outline;
         lights.ColorLists = new[]
         {
@@ -84,7 +85,7 @@ public static class Scene
         controls.gameEventsManager = events;
         controls.ball = ball.transform;
         controls.Sphere = sphere.transform;
-        controls.currentPlatform = controls.nextPlatform = spawner.AllPlatforms[0];
+        controls.currentPlatform = spawner.AllPlatforms[0];
         controls.rotatingBallEffect = rotatingBall;
         controls.soundManager = sounds;
 

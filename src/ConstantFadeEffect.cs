@@ -48,9 +48,9 @@ public class ConstantFadeEffect : MonoBehaviour
         //If disabled then fade out and stop the effect
         if (disableFading && !disabledEffect)
         {
-            // The current timer value is used as the starting alpha so the fade out begins at
-            // about the pulse's current level.
-            colorFadeEffect.TriggerFading(timer, 0f, 3f);
+            // The pulse's alpha runs opposite to the timer, so the fade out starts from one minus
+            // the timer, about the pulse's current level.
+            colorFadeEffect.TriggerFading(1f - timer, 0f, 3f);
             disabledEffect = true;
         }
 

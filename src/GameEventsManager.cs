@@ -230,9 +230,9 @@ public class GameEventsManager : MonoBehaviour
         //Resets all player positions and rotations
         Vector3 playerPos = gameControls.transform.position;
         playerPos.y = playerStartPos.y;
-        // The player is put back at the next platform's z plus the starting z offset, which lines
-        // it up with the platform it respawns from.
-        playerPos.z = gameControls.nextPlatform.transform.position.z + playerStartPos.z;
+        // The player is put back at the current platform's z plus the starting z offset, which
+        // lines it up with the platform it respawns from.
+        playerPos.z = gameControls.currentPlatform.transform.position.z + playerStartPos.z;
         gameControls.transform.position = playerPos;
 
         Vector3 spherePos = ballTransform.localPosition;

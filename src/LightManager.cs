@@ -6,6 +6,7 @@ using UnityEngine;
 public class LightManager : MonoBehaviour
 {
     public SoundsManager soundManager;
+    public GameEventsManager gameEventsManager;
     public Material platformMaterial;
     Color currentLightColor, outLinePlatformMaterialColor;
     public Color targetColor;
@@ -38,9 +39,10 @@ public class LightManager : MonoBehaviour
             lerpValue = 0f;
         }
 
-        if (Input.GetKeyDown(KeyCode.D))
+        if (Input.GetKeyDown(KeyCode.D) && gameEventsManager.ActiveMenu == 0)
         {
-          // Pressing D wipes every saved preference, including high score and unlocked balls.
+          // Pressing D in the main menu wipes every saved preference, including high score and
+          // unlocked balls; during a round and on the other screens it does nothing.
           PlayerPrefs.DeleteAll();  
         }
     }

@@ -4,7 +4,7 @@ using Xunit;
 public class ProgressTests
 {
     [Fact]
-    public void ProgressSurvivesARestartAndKeyDWipesIt()
+    public void ProgressSurvivesARestartAndKeyDWipesItFromTheMainMenuOnly()
     {
         GameEventsManager events = Play.Load(() => PlayerPrefs.SetInt("SpecialScore", 20));
         Play.Tap("Shop");
@@ -15,6 +15,7 @@ public class ProgressTests
         Engine.Run(1);
         Play.StartRound();
         Play.ScoreTo(events, 3);
+        Engine.Key(KeyCode.D);
         Play.Die(events);
 
         Scene.Load();

@@ -147,6 +147,11 @@ public class RoundTests
         GameEventsManager events = Play.Load();
         events.platformSpawner.specialPointProbability = 0;
         Vector3 start = events.playerTransform.position;
+        // A death before the first jump, then one after eleven.
+        Play.StartRound();
+        Play.Die(events);
+        Play.Tap("Retry");
+        Assert.Equal(start, events.playerTransform.position);
         Play.StartRound();
         Play.ScoreTo(events, 11);
         GameObject[] pickups = GameObject.FindGameObjectsWithTag("SpecialPoint");
