@@ -90,7 +90,7 @@ public class GameControls : MonoBehaviour
         this.transform.eulerAngles = playerEulerRotation;
 
         //Checks if sphere touches a platform (NOT IN THE MIDDLE)
-        float currentPlatformZValue = Sphere.position.z;
+        float sphereZValue = Sphere.position.z;
         // The 0.15 margin gives a little slack past each edge of the platform before a miss
         // counts.
         float platformPlusBound = currentPlatform.transform.position.z + 
@@ -100,13 +100,13 @@ public class GameControls : MonoBehaviour
 
         // Passing the far edge while grounded means the jump was never taken; Ball_Ground keeps a
         // mid-air ball from dying here.
-        if (currentPlatformZValue > platformPlusBound && Ball_Ground && !death)
+        if (sphereZValue > platformPlusBound && Ball_Ground && !death)
         { 
             soundManager.Death_Sound();
             death = true;
         }
         //Checks if sphere goes out of a platform that has no platform
-        if (currentPlatformZValue < platformMinusBound && !Ball_Jump && !death)
+        if (sphereZValue < platformMinusBound && !Ball_Jump && !death)
         {
             soundManager.Death_Sound();
             death = true;
@@ -211,15 +211,14 @@ public class GameControls : MonoBehaviour
     private void Jump(Vector3 ball_Position)
     {
         //The jump difference uses Vector3 because of parenting where Spheres parent is players framework
-        Vector3 current_Pos = ball_Position;
         // Speed grows with the distance left, plus 3 so it never drops to zero; e.g. from -3.65 to
         // -2.25 the speed is 10*1.4+3 = 17 units per second.
-        float jumpdif = (10f * (Ball_jumpHeight - current_Pos.y) + 3.0f);
-        current_Pos.y = Mathf.MoveTowards(current_Pos.y, Ball_jumpHeight,
-                                           jumpdif * Time.deltaTime);
-        ball.localPosition = current_Pos;
+        float jumpdif = (10f * (Ball_jumpHeight - ball_Position.y) + 3.0f);
+        ball_Position.y = Mathf.MoveTowards(ball_Position.y, Ball_jumpHeight,
+                                             jumpdif * Time.deltaTime);
+        ball.localPosition = ball_Position;
         //Check if ball touched ball_jumpHeight(Max Height)
-        if (current_Pos.y == Ball_jumpHeight)
+        if (ball_Position.y == Ball_jumpHeight)
         {
             Ball_Jump = false;
         }
@@ -229,13 +228,12 @@ public class GameControls : MonoBehaviour
     private void Fall(Vector3 ball_Position)
     {
         //Check if ball_Position is not minus the target
-        Vector3 current_Pos = ball_Position;
         // Same easing as Jump, mirrored toward Ball_DownPosition.
-        float jumpdif = (10f * (current_Pos.y - Ball_DownPosition) + 3.0f);
-        current_Pos.y = Mathf.MoveTowards(current_Pos.y, Ball_DownPosition, jumpdif * Time.deltaTime);
-        ball.localPosition = current_Pos;
+        float jumpdif = (10f * (ball_Position.y - Ball_DownPosition) + 3.0f);
+        ball_Position.y = Mathf.MoveTowards(ball_Position.y, Ball_DownPosition, jumpdif * Time.deltaTime);
+        ball.localPosition = ball_Position;
         //If it did then change ball_ground(only ground action now (Can Jump now) ) not jumping which must be jump Or  not position the ball Ball_DownPosition
-        if (current_Pos.y == Ball_DownPosition)
+        if (ball_Position.y == Ball_DownPosition)
         {
             Ball_Ground = true;
         }
@@ -244,8 +242,8 @@ public class GameControls : MonoBehaviour
     //Different position method for when Sphere touches the middle of the Platform
     private void RotatePlayer()
     {
-        //Get current index as Int
-        int currentPlatformIndex = currentPlatform.QuadrantValue;
+        //Get current quadrant as Int
+        int currentQuadrant = currentPlatform.QuadrantValue;
         // Leaves currentIndex unchanged if the current platform is not in the array.
         for (int i = 0; i < platformSpawawner.AllPlatforms.Length; i++)
         {
@@ -257,31 +255,31 @@ public class GameControls : MonoBehaviour
         // Throws if the current platform is the last one in the array.
         nextPlatform = platformSpawawner.AllPlatforms[currentIndex+1];
 
-        int nextPlatformIndex = nextPlatform.QuadrantValue;
+        int nextQuadrant = nextPlatform.QuadrantValue;
 
-        Debug.Log(currentPlatformIndex + " " + nextPlatformIndex);
+        Debug.Log(currentQuadrant + " " + nextQuadrant);
 
         // Switched before the angle changes, so the edge checks in Update already use the platform
         // being jumped to.
         currentPlatform = nextPlatform;
 
-        if (currentPlatformIndex == 0 && currentPlatformIndex == 1)
+        if (currentQuadrant == 0 && currentQuadrant == 1)
         {
             RotateAngle(1);
         }
-        else if (currentPlatformIndex == 0 && nextPlatformIndex == 7)
+        else if (currentQuadrant == 0 && nextQuadrant == 7)
         {
             RotateAngle(-1);
         }
-        else if (currentPlatformIndex == 7 && nextPlatformIndex == 0)
+        else if (currentQuadrant == 7 && nextQuadrant == 0)
         {
             RotateAngle(1);
         }
-        else if(currentPlatformIndex == 7 && nextPlatformIndex == 6)
+        else if(currentQuadrant == 7 && nextQuadrant == 6)
         {
             RotateAngle(-1);
         }
-        else if(currentPlatformIndex < nextPlatformIndex)
+        else if(currentQuadrant < nextQuadrant)
         {
             RotateAngle(1);
         }
