@@ -39,9 +39,9 @@ public class GameEventsManager : MonoBehaviour
     public Text menu_specialScorePoints;
     public Text menu_gamesPlayedPoints;
     public Text menu_HighScorePoints;
-    //Current text temp
-    private string RoundsPlayedTempText;
-    private string HighScoredTempText;
+    //Starting label texts
+    private string GamesPlayedPrefix;
+    private string HighScorePrefix;
 
     //Shop Menu FX
     public SpawnFromAboveEffect shop_menu_SpawnFX;
@@ -82,8 +82,8 @@ public class GameEventsManager : MonoBehaviour
 
         // The labels keep their starting text as a prefix, and the live number is added after it
         // each frame.
-        RoundsPlayedTempText = menu_gamesPlayedPoints.text;
-        HighScoredTempText = menu_HighScorePoints.text;
+        GamesPlayedPrefix = menu_gamesPlayedPoints.text;
+        HighScorePrefix = menu_HighScorePoints.text;
 
         // Taken at Start, before any tilt or movement, so RetryGame can restore the starting
         // height and rotation.
@@ -101,8 +101,8 @@ public class GameEventsManager : MonoBehaviour
         //If in main menu show coins count and high score
         if(ActiveMenu == 0)
         {
-            menu_gamesPlayedPoints.text = RoundsPlayedTempText + scoreHandler.GamesPlayed;
-            menu_HighScorePoints.text = HighScoredTempText + scoreHandler.HighScore;
+            menu_gamesPlayedPoints.text = GamesPlayedPrefix + scoreHandler.GamesPlayed;
+            menu_HighScorePoints.text = HighScorePrefix + scoreHandler.HighScore;
         }
         //If in TheGame show the current score
         if (ActiveMenu == 1)
@@ -123,8 +123,6 @@ public class GameEventsManager : MonoBehaviour
         //MOBILE SCREEN TAP_UP 
         foreach (Touch touch in Input.touches)
         {
-            //Get current ID
-            int fingerId = touch.fingerId;
             //If Main Menu
             if (ActiveMenu == 0)
             {
