@@ -7,7 +7,7 @@ public class PlatformSpawner : MonoBehaviour
 {
     public GameEventsManager gameEventsManager;
     public PlatformAI[] AllPlatforms;
-    public static Transform MainCamera, PlatformsContainer;
+    public static Transform PlayerTransform, PlatformsContainer;
     public static ScoreHandler scoreHandler;
 
     public int specialPointProbability = 15;
@@ -24,7 +24,7 @@ public class PlatformSpawner : MonoBehaviour
 
     private void Start()
     {
-        MainCamera = gameEventsManager.playerTransform;
+        PlayerTransform = gameEventsManager.playerTransform;
         scoreHandler = gameEventsManager.scoreHandler;
         scoreHandler.SetChangeColorXValues(ChangeColorAfterXPoints);
         PlatformsContainer = gameEventsManager.platformsContainer;
@@ -112,7 +112,7 @@ public class PlatformSpawner : MonoBehaviour
         Vector3 endPointZ = AllPlatforms[0].transform.position;
         endPointZ.z = endPointZ.z + (AllPlatforms[0].BoundZ / 2);
 
-        float distance = endPointZ.z - MainCamera.position.z;
+        float distance = endPointZ.z - PlayerTransform.position.z;
 
         if (distance <= 0)
         {
@@ -229,9 +229,9 @@ public class PlatformSpawner : MonoBehaviour
         }
 
         // Chance of 1 in specialPointProbability + 1; with 15 that is 1 in 16.
-        int specialPoitProbabilityCheck = Random.Range(0, specialPointProbability + 1);
+        int specialPointProbabilityCheck = Random.Range(0, specialPointProbability + 1);
 
-        if (specialPoitProbabilityCheck == 0)
+        if (specialPointProbabilityCheck == 0)
         {
             SpawnSpecialPoint(platform, quadrantValue);     
         }
@@ -279,17 +279,17 @@ public class PlatformSpawner : MonoBehaviour
     void SpawnSpecialPoint(Transform platform, int quadrantValue)
     {
         GameObject specialSphere = Instantiate(Resources.Load("SpecialPoint"), platform.position, platform.rotation) as GameObject;
-        Transform ability = specialSphere.transform;
-        ability.parent = platform;
+        Transform specialPointTransform = specialSphere.transform;
+        specialPointTransform.parent = platform;
 
         // Quadrants 3 to 6 put the pickup on the opposite side of the platform's up axis.
         if (quadrantValue > 2 && quadrantValue < 7)
         {
-            ability.position -= platform.up * 0.6F;
+            specialPointTransform.position -= platform.up * 0.6F;
         }
         else
         {
-            ability.position += platform.up * 0.6F;
+            specialPointTransform.position += platform.up * 0.6F;
         }
     }
 
