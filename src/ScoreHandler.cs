@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class ScoreHandler : MonoBehaviour
 {
-    public Action<ShopItem> ToSelectThe;
+    public Action<ShopItem> OnBallSelected;
 
     public int Score, HighScore, SpecialScore;
     public int GamesPlayed;
@@ -105,14 +105,14 @@ public class ScoreHandler : MonoBehaviour
         }                
     }
 
-    public void SaveUsingBallID(int id, ShopItem st)
+    public void SaveUsingBallID(int id, ShopItem selectedItem)
     {
         CurrentUsingBallID = id;
         PlayerPrefs.SetInt("UsingBall", CurrentUsingBallID);
 
-        if (ToSelectThe != null)
+        if (OnBallSelected != null)
         {
-            ToSelectThe(st);
+            OnBallSelected(selectedItem);
         }
     }
 }

@@ -31,13 +31,13 @@ public class ShopItem : MonoBehaviour
         ballMaterial = ballRenderer.material;
         // Subscribes to the selection event so every item updates its marker when any ball gets
         // chosen.
-        scoreHandler.ToSelectThe += Toselectthe;
+        scoreHandler.OnBallSelected += ShowSelection;
     }
 
-    void Toselectthe(ShopItem st)
+    void ShowSelection(ShopItem selectedItem)
     {
         // The chosen item and unbought items keep the marker visible; other bought items hide it.
-        if(st == this)
+        if(selectedItem == this)
         {
             Hat.color = new Color(1, 1, 1, 1);
         }
@@ -83,8 +83,8 @@ public class ShopItem : MonoBehaviour
 
         
         // Changes the sprite on the parent's renderer and moves this item to a new local position.
-        transform.parent.transform.GetComponent<SpriteRenderer>().sprite = RightSprite;
-        transform.transform.localPosition = new Vector3(0.1f, -1, -1);
+        transform.parent.GetComponent<SpriteRenderer>().sprite = RightSprite;
+        transform.localPosition = new Vector3(0.1f, -1, -1);
     }
 
     public void BuyObject()
