@@ -73,8 +73,8 @@ public class GameShop : MonoBehaviour
     void Start()
     {
         //Gets start position
-        camStartY = cameraView.transform.position.y;
-        camStartZ = cameraView.transform.position.z;
+        camStartY = cameraView.position.y;
+        camStartZ = cameraView.position.z;
 
         //Getting number of platforms as int
         numberOfPlatforms = shopManager.ballTextures.Length;
@@ -112,10 +112,10 @@ public class GameShop : MonoBehaviour
             currentPosition = Input.mousePosition;
 
             //LEFT or RIGHT scroll
-            lerper -= Scroll_deltaPosition.y / (numberOfPlatforms / 2) * swipeSpeed * Time.deltaTime * 25;
+            lerper -= Scroll_deltaPosition.y / (numberOfPlatforms / columns) * swipeSpeed * Time.deltaTime * 25;
 
             //High velocity ot the controls
-            lerpPower = Mathf.MoveTowards(lerpPower, 0, swipeSpeed * Time.deltaTime / (numberOfPlatforms / 2) * 10);
+            lerpPower = Mathf.MoveTowards(lerpPower, 0, swipeSpeed * Time.deltaTime / (numberOfPlatforms / columns) * 10);
 
             //Increase the timer
             HoldTimer += Time.deltaTime;
@@ -138,16 +138,16 @@ public class GameShop : MonoBehaviour
             }
 
             //Controls lerping velocity 
-            lerpPower -= deltaPosition.y / (numberOfPlatforms / 2) * Time.deltaTime * swipeSpeed * 40;
+            lerpPower -= deltaPosition.y / (numberOfPlatforms / columns) * Time.deltaTime * swipeSpeed * 40;
 
             //Reset timer after it gets released
             HoldTimer = 0;
         }
 
-        lerpPower = Mathf.MoveTowards(lerpPower, 0, Time.deltaTime * swipeSpeed / (numberOfPlatforms / 2) * 3f);
+        lerpPower = Mathf.MoveTowards(lerpPower, 0, Time.deltaTime * swipeSpeed / (numberOfPlatforms / columns) * 3f);
 
         //Clamps controls
-        float maxLerpPower = swipeSpeed / (numberOfPlatforms / 2) * 5f;
+        float maxLerpPower = swipeSpeed / (numberOfPlatforms / columns) * 5f;
         lerpPower = Mathf.Clamp(lerpPower, -maxLerpPower, maxLerpPower);
 
         lerper += lerpPower;
@@ -155,9 +155,9 @@ public class GameShop : MonoBehaviour
         lerper = Mathf.Clamp(lerper, 0, 1);
 
         //Moving y position of the camera view that is playing script is attached to
-        Vector3 cameraPos = cameraView.transform.position;
+        Vector3 cameraPos = cameraView.position;
         cameraPos.y = Mathf.Lerp(camStartY, camEndY, lerper);
-        cameraView.transform.position = cameraPos;
+        cameraView.position = cameraPos;
     }
 
     //Swipe function
@@ -189,8 +189,6 @@ public class GameShop : MonoBehaviour
     {
         //Has to be set at one
         int columnCounterSet = 1;
-        //How many rows do we have
-        int currentRow = numberOfPlatforms / 2;
         //Rows are also in the NEGATIVE end, not only in the positive so we declare variable y
         int y = 0;
 
@@ -270,9 +268,6 @@ public class GameShop : MonoBehaviour
         }
 
         //We are at the currently unlocked platform and we setup its look according to the pressed/unlocked platform
-        {
-            int currentIndex = scoreHandler.CurrentUsingBallID;
-            shopItems[currentIndex].ActivateShopItem();
-        }
+        shopItems[scoreHandler.CurrentUsingBallID].ActivateShopItem();
     }
 }
