@@ -70,9 +70,8 @@ public class ColorFadeEffect : MonoBehaviour
         //Get the color value of the element - Color is like RGBA(R for Red,G for Green,B for Blue, A for Alpha)
         if (ElementID == 0)
         {
-            Color fadeStatus = elementText.color;
             // Stops on exact equality, which MoveTowards reaches on its own.
-            if (fadeStatus.a == targetValue)
+            if (elementText.color.a == targetValue)
             {
                 fade = false;
             }

@@ -20,8 +20,7 @@ public class SpawnFromAboveEffect : MonoBehaviour
         // full screen to the left.
         if(SpawnPosition == 1)
         {
-            float height = Screen.width;
-            maxValue = -height;
+            maxValue = -Screen.width;
         }
         basePositionY = transform.position.y;
         basePositionX = transform.position.x;

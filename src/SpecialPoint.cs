@@ -13,9 +13,7 @@ public class SpecialPoint : MonoBehaviour
     {
         soundManager.Point_Sound();
 
-        Vector3 targetPos = obj.transform.position;
-
-        specialPoint_FX.TriggerSpecialEffect(targetPos);
+        specialPoint_FX.TriggerSpecialEffect(obj.transform.position);
         // Destroys the entering object, not this one; Destroy is deferred, so obj.transform is
         // still usable below.
         Destroy(obj.gameObject);

@@ -16,7 +16,6 @@ public class ViewPortMovement : MonoBehaviour
 	
 	void Update ()
     {
-        float tempX = parentReference.position.x;
-        camera.rect = new Rect(tempX + offset, camera.rect.y, camera.rect.width, camera.rect.height);
+        camera.rect = new Rect(parentReference.position.x + offset, camera.rect.y, camera.rect.width, camera.rect.height);
     }
 }
